@@ -1592,6 +1592,7 @@ namespace bmp2h_conv
 							}			
 						}
 						bw.Close();
+						File.Copy(Directory.GetCurrentDirectory()+"\\temp.bin",driveTextbox.Text+":\\temp.bin",true);
 						return;
 					}
 					if(this.bit1_radio.Checked)
@@ -1627,6 +1628,7 @@ namespace bmp2h_conv
 							}
 						}						
 						bw.Close();
+						File.Copy(Directory.GetCurrentDirectory()+"\\temp.bin",driveTextbox.Text+":\\temp.bin",true);
 						return;
 					}
 					if(this.bit12_radio.Checked)
@@ -1668,6 +1670,7 @@ namespace bmp2h_conv
 							}
 						}						
 						bw.Close();
+						File.Copy(Directory.GetCurrentDirectory()+"\\temp.bin",driveTextbox.Text+":\\temp.bin",true);
 					}
 				}
 				else if(lcd2_radio.Checked && bit16_radio.Checked)
