@@ -14,6 +14,8 @@ namespace bmp2h_conv.Tests
 	public class Form1Tests
 	{
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+		// The default ".bin code" name as BinaryWriter writes it: its length, then its characters.
+		static readonly byte[] Image1 = { 6, (byte)'i', (byte)'m', (byte)'a', (byte)'g', (byte)'e', (byte)'1' };
 		readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
 
 		[Fact]
@@ -118,7 +120,7 @@ namespace bmp2h_conv.Tests
 
 			byte[] named = File.ReadAllBytes(Generate(form, "named.bin"));
 			Assert.Equal(7 + 4 * 16 * 2, named.Length);
-			Assert.Equal(new byte[] { 6, (byte)'i', (byte)'m', (byte)'a', (byte)'g', (byte)'e', (byte)'1', 0xC5, 0xB4, 0x51, 0xA2 }, named.Take(11));
+			Assert.Equal(Image1.Concat(new byte[] { 0xC5, 0xB4, 0x51, 0xA2 }), named.Take(11));
 			Assert.Equal(new byte[] { 0x50, 0x1F, 0xFF, 0xE0 }, named.Skip(15).Take(4));
 
 			Get<TextBox>(form, "type2_textbox").Text = " ";
@@ -136,10 +138,10 @@ namespace bmp2h_conv.Tests
 			string path = Generate(form, "name.bin");
 			byte[] first = File.ReadAllBytes(path + "0"), second = File.ReadAllBytes(path + "1");
 			Assert.Equal(8 + 1024, first.Length);
-			Assert.Equal(new byte[] { 6, (byte)'i', (byte)'m', (byte)'a', (byte)'g', (byte)'e', (byte)'1', 0 }, first.Take(8));
+			Assert.Equal(Image1.Concat(new byte[] { 0 }), first.Take(8));
 			Assert.Equal(new byte[] { 0xFF, 0xE0 }, first.Skip(8 + 1022));
 			Assert.Equal(8 + 24 * 24 * 2 - 1024, second.Length);
-			Assert.Equal(new byte[] { 6, (byte)'i', (byte)'m', (byte)'a', (byte)'g', (byte)'e', (byte)'1', 1, 0x50, 0x1F }, second.Take(10));
+			Assert.Equal(Image1.Concat(new byte[] { 1, 0x50, 0x1F }), second.Take(10));
 			Assert.False(File.Exists(path + "2"));
 		}
 
@@ -157,7 +159,7 @@ namespace bmp2h_conv.Tests
 				Call(form, "gen_menu_Click");
 				byte[] sent = File.ReadAllBytes(Path.Combine(drive, "temp.bin"));
 				Assert.Equal(8 + 24 * 24 * 2 - 1024, sent.Length);
-				Assert.Equal(new byte[] { 6, (byte)'i', (byte)'m', (byte)'a', (byte)'g', (byte)'e', (byte)'1', 1, 0x50, 0x1F }, sent.Take(10));
+				Assert.Equal(Image1.Concat(new byte[] { 1, 0x50, 0x1F }), sent.Take(10));
 
 				File.Delete(Path.Combine(drive, "temp.bin"));
 				File.Delete(Path.Combine(folder, "temp.bin"));
