@@ -208,9 +208,10 @@ namespace bmp2h_conv.Tests
 			Form1 form = new Form1();
 			Func<string, RadioButton> radio = name => Get<RadioButton>(form, name);
 			TextBox declaration = Get<TextBox>(form, "type_textbox"), perLine = Get<TextBox>(form, "nbyte_textbox");
+			string[] formats = { "bit1_radio", "bit8_radio", "bit12_radio", "bit16_radio" };
 
 			radio("lcd1_radio").Checked = true;
-			Assert.Equal(new[] { true, true, true, false }, new[] { "bit1_radio", "bit8_radio", "bit12_radio", "bit16_radio" }.Select(n => radio(n).Enabled));
+			Assert.Equal(new[] { true, true, true, false }, formats.Select(n => radio(n).Enabled));
 			Assert.True(radio("bit8_radio").Checked);
 			Assert.Equal("const unsigned char name[] = ", declaration.Text);
 			radio("bit12_radio").Checked = true;
@@ -220,7 +221,7 @@ namespace bmp2h_conv.Tests
 			Assert.Equal("8", perLine.Text);
 
 			radio("lcd2_radio").Checked = true;
-			Assert.Equal(new[] { false, false, false, true }, new[] { "bit1_radio", "bit8_radio", "bit12_radio", "bit16_radio" }.Select(n => radio(n).Enabled));
+			Assert.Equal(new[] { false, false, false, true }, formats.Select(n => radio(n).Enabled));
 			Assert.True(radio("bit16_radio").Checked);
 			Assert.Equal("const unsigned short name[] = ", declaration.Text);
 		}
