@@ -687,6 +687,8 @@ namespace bmp2h_conv
 				bmpinfo_textbox.Text += "Pixel Dept : " + source_dept.ToString() + "\r\n";
 				source_sizex = img.Width;
 				source_sizey = img.Height;
+				// The crop starts again at the top-left corner, so the full size fits the new picture.
+				this.offsetx = this.offsety = 0;
 				this.target_sizex = this.source_sizex;
 				this.target_sizey = this.source_sizey;
 				// Setting Value runs sizex_num_ValueChanged and sizey_num_ValueChanged, which need
@@ -1047,8 +1049,7 @@ namespace bmp2h_conv
 									val |= (byte)(c.B & 0xF0);
 								val |= (byte)(c.G >> 4);  // greenish
 								sw.Write(byte2hex(val)); // 1 pixel
-								if(!((i==(offsetx+target_sizex-1))&&(y==(offsety+target_sizey-1))))
-									sw.Write(",");
+								sw.Write(",");
 								ln++;
 								if(ln==nByte)
 								{
@@ -1067,8 +1068,7 @@ namespace bmp2h_conv
 								else
 									val |= (byte)(c.B >> 4);
 								sw.Write(byte2hex(val)); // 2 pixel
-								if(!((i==(offsetx+target_sizex-1))&&(y==(offsety+target_sizey-1))))
-									sw.Write(",");
+								sw.Write(",");
 								ln++;
 								if(ln==nByte)
 								{

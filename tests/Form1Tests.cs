@@ -86,29 +86,37 @@ namespace bmp2h_conv.Tests
 			Mouse(form, "OnMouseUp", 1, 1);
 			Mouse(form, "OnMouseMove", 3, 3);
 			Assert.Equal("0xFFE0,0xFFFF", string.Join(",", Values(GenerateHeader(form))));
+
+			Answer(Path.Combine(folder, "picture.bmp"));
+			Call(form, "load_menu_Click");
+			Assert.Equal(4, width.Value);
+			Assert.Equal("0xC5B4,0x51A2", string.Join(",", Values(GenerateHeader(form)).Take(2)));
 		}
 
 		[Theory]
 		[InlineData("lcd1_radio", "bit8_radio", false, "0xB7,0x05,0xFF,0xFF,0xE1,0x1F")]
 		[InlineData("lcd1_radio", "bit12_radio", false, "0xAB,0xC1,0x35,0xFF,0xFF,0xFF,0xF0,0x50,0xFF")]
+		[InlineData("lcd1_radio", "bit12_radio", false, "0xAB,0xC1,0x35,0xFF,0xFF,0xFF,0xF0,0x50,0xFF", 3)]
 		[InlineData("lcd1_radio", "bit1_radio", false, "0x00,0x41,0x80,0x00,0x00,0x00,0x00,0x00")]
 		[InlineData("lcd2_radio", "bit16_radio", false, "0xC5B4,0x51A2,0xFFFF,0xFFFF,0x501F,0xFFE0")]
 		[InlineData("lcd2_radio", "bit16_radio", true, "0xA5B8,0x11AA,0xFFFF,0xFFFF,0xF80A,0x07FF")]
 		[InlineData("lcd2_radio", "bit1d_radio", false, "0x00,0x01,0x00,0x00,0x82,0x00,0x00,0x00")]
-		public void Header_holds_the_declaration_and_the_values_of_each_format(string lcd, string format, bool reverse, string values)
+		public void Header_holds_the_declaration_and_the_values_of_each_format(string lcd, string format, bool reverse, string values, int width = 4)
 		{
 			Form1 form = Load(Formats());
+			Get<NumericUpDown>(form, "sizex_num").Value = width;
 			Get<RadioButton>(form, lcd).Checked = true;
 			Get<RadioButton>(form, format).Checked = true;
 			Get<CheckBox>(form, "rev_checkbox").Checked = reverse;
 
 			string[] lines = GenerateHeader(form);
 			Assert.StartsWith("// bmp to header file convertor", lines[1]);
-			Assert.Equal("// target width : 4", lines[8]);
+			Assert.Equal("// target width : " + width, lines[8]);
 			Assert.Equal(Get<TextBox>(form, "type_textbox").Text, lines[11]);
 			Assert.Equal("{", lines[12]);
 			Assert.Equal(int.Parse(Get<TextBox>(form, "nbyte_textbox").Text), Regex.Matches(lines[13], "0x").Count);
 			Assert.Equal("};", lines.Last().Trim());
+			Assert.DoesNotMatch("[0-9A-F]0x", string.Join("", lines.Skip(13)));
 			Assert.StartsWith(values + ",", string.Join(",", Values(lines)) + ",");
 		}
 
