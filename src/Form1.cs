@@ -775,7 +775,10 @@ namespace bmp2h_conv
 				change_color = Color.FromArgb((byte)(255-c.R),(byte)(255-c.G),(byte)(255-c.B));
 				show_bmp.SetPixel(offsetx+target_sizex-1,i,change_color);
 			}
+			Image old_img = source_picbox.Image;
 			source_picbox.Image = new Bitmap(show_bmp);
+			old_img.Dispose();
+			show_bmp.Dispose();
 			source_picbox.Update();
 
 		}
