@@ -1793,7 +1793,7 @@ namespace bmp2h_conv
 			String[] files = Directory.GetFiles(path,file_name_template+"*");
 			int numFile = files.GetLength(0);
 			for(int i=0;i<numFile;i++)
-				File.Copy(files[0],driveTextbox.Text+":\\temp.bin",true);
+				File.Copy(files[i],driveTextbox.Text+":\\temp.bin",true);
 		}
 	}
 }
