@@ -776,9 +776,8 @@ namespace bmp2h_conv
 				show_bmp.SetPixel(offsetx+target_sizex-1,i,change_color);
 			}
 			Image old_img = source_picbox.Image;
-			source_picbox.Image = new Bitmap(show_bmp);
+			source_picbox.Image = show_bmp;
 			old_img.Dispose();
-			show_bmp.Dispose();
 			source_picbox.Update();
 
 		}
