@@ -1382,7 +1382,7 @@ namespace bmp2h_conv
 						// sequence number. fnumber is a byte, so it wraps to 0 after 255. Only the
 						// 16-bit branch below starts new chunks; the other branches write
 						// everything to chunk 0.
-						bw.Write((byte)fnumber);
+						bw.Write(fnumber);
 						int i;
 						for(int j=this.offsety;j<this.offsety+this.target_sizey;j++)
 						{
@@ -1412,7 +1412,7 @@ namespace bmp2h_conv
 					{
 						if(type2_textbox.Text.Trim()!="")
 							bw.Write(this.type2_textbox.Text);
-						bw.Write((byte)fnumber);
+						bw.Write(fnumber);
 						byte b,val;
 						int x,y,n;
 						for(y=offsety;y<offsety+target_sizey;y+=16)
@@ -1447,7 +1447,7 @@ namespace bmp2h_conv
 					{
 						if(type2_textbox.Text.Trim()!="")
 							bw.Write(this.type2_textbox.Text);
-						bw.Write((byte)fnumber);
+						bw.Write(fnumber);
 						int i;					
 						for(int y=offsety;y<offsety+target_sizey;y++)
 						{
@@ -1488,7 +1488,7 @@ namespace bmp2h_conv
 				{
 					if(type2_textbox.Text.Trim()!="")
 						bw.Write(type2_textbox.Text);
-					bw.Write((byte)fnumber);
+					bw.Write(fnumber);
 					int x,y;
 					for(y=offsety;y<offsety+target_sizey;y++)
 					{
@@ -1524,7 +1524,7 @@ namespace bmp2h_conv
 								bw = new BinaryWriter(fs);
 								if(type2_textbox.Text.Trim()!="")
 									bw.Write(type2_textbox.Text);
-								bw.Write((byte)fnumber);							
+								bw.Write(fnumber);							
 							}
 							b = (byte)(val & 0xFF);
 							bw.Write(b);		
@@ -1539,7 +1539,7 @@ namespace bmp2h_conv
 								bw = new BinaryWriter(fs);
 								if(type2_textbox.Text.Trim()!="")
 									bw.Write(type2_textbox.Text);
-								bw.Write((byte)fnumber);							
+								bw.Write(fnumber);							
 							}
 						}						
 					}						
@@ -1570,7 +1570,7 @@ namespace bmp2h_conv
 					{
 						if(type2_textbox.Text.Trim()!="")
 							bw.Write(this.type2_textbox.Text);
-						bw.Write((byte)fnumber);
+						bw.Write(fnumber);
 						int i;
 						for(int j=this.offsety;j<this.offsety+this.target_sizey;j++)
 						{
@@ -1601,7 +1601,7 @@ namespace bmp2h_conv
 					{
 						if(type2_textbox.Text.Trim()!="")
 							bw.Write(this.type2_textbox.Text);
-						bw.Write((byte)fnumber);
+						bw.Write(fnumber);
 						byte b,val;
 						int x,y,n;
 						for(y=offsety;y<offsety+target_sizey;y+=16)
@@ -1637,7 +1637,7 @@ namespace bmp2h_conv
 					{
 						if(type2_textbox.Text.Trim()!="")
 							bw.Write(this.type2_textbox.Text);
-						bw.Write((byte)fnumber);
+						bw.Write(fnumber);
 						int i;					
 						for(int y=offsety;y<offsety+target_sizey;y++)
 						{
@@ -1679,7 +1679,7 @@ namespace bmp2h_conv
 				{
 					if(type2_textbox.Text.Trim()!="")
 						bw.Write(type2_textbox.Text);
-					bw.Write((byte)fnumber);
+					bw.Write(fnumber);
 					int x,y;
 					for(y=offsety;y<offsety+target_sizey;y++)
 					{
@@ -1714,7 +1714,7 @@ namespace bmp2h_conv
 								bw = new BinaryWriter(fs);
 								if(type2_textbox.Text.Trim()!="")
 									bw.Write(type2_textbox.Text);
-								bw.Write((byte)fnumber);							
+								bw.Write(fnumber);							
 							}
 							b = (byte)(val & 0xFF);
 							bw.Write(b);		
@@ -1729,7 +1729,7 @@ namespace bmp2h_conv
 								bw = new BinaryWriter(fs);
 								if(type2_textbox.Text.Trim()!="")
 									bw.Write(type2_textbox.Text);
-								bw.Write((byte)fnumber);							
+								bw.Write(fnumber);							
 							}
 						}						
 					}						
