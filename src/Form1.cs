@@ -760,19 +760,19 @@ namespace bmp2h_conv
 			for(int i=offsetx;i<offsetx+target_sizex;i++)
 			{
 				Color c =  show_bmp.GetPixel(i,offsety);
-				Color change_color = Color.FromArgb((byte)(255-c.R),(byte)(255-c.G),(byte)(255-c.B));
+				Color change_color = Color.FromArgb(255-c.R,255-c.G,255-c.B);
 				show_bmp.SetPixel(i,offsety,change_color);
 				c =  show_bmp.GetPixel(i,offsety+target_sizey-1);
-				change_color = Color.FromArgb((byte)(255-c.R),(byte)(255-c.G),(byte)(255-c.B));
+				change_color = Color.FromArgb(255-c.R,255-c.G,255-c.B);
 				show_bmp.SetPixel(i,offsety+target_sizey-1,change_color);
 			}
 			for(int i=offsety;i<offsety+target_sizey;i++)
 			{
 				Color c =  show_bmp.GetPixel(offsetx,i);
-				Color change_color = Color.FromArgb((byte)(255-c.R),(byte)(255-c.G),(byte)(255-c.B));
+				Color change_color = Color.FromArgb(255-c.R,255-c.G,255-c.B);
 				show_bmp.SetPixel(offsetx,i,change_color);
 				c =  show_bmp.GetPixel(offsetx+target_sizex-1,i);
-				change_color = Color.FromArgb((byte)(255-c.R),(byte)(255-c.G),(byte)(255-c.B));
+				change_color = Color.FromArgb(255-c.R,255-c.G,255-c.B);
 				show_bmp.SetPixel(offsetx+target_sizex-1,i,change_color);
 			}
 			Image old_img = source_picbox.Image;
